@@ -180,7 +180,7 @@ namespace ContactQR.ViewModel
                 bmp = null;
                 contact.DisplayName = c.DisplayName;
                 // Joins title, first, middle and last name with single spaces; missing parts leave
-                // extra spaces, e.g. only "Ann" and "Lee" give " Ann  Lee".
+                // no extra spaces, e.g. only "Ann" and "Lee" give "Ann Lee".
                 var s = new StringBuilder();
                 s.Append(c.CompleteName.Title);
                 s.Append(" ");
@@ -189,7 +189,7 @@ namespace ContactQR.ViewModel
                 s.Append(c.CompleteName.MiddleName);
                 s.Append(" ");
                 s.Append(c.CompleteName.LastName);
-                contact.FullName = s.ToString();
+                contact.FullName = String.Join(" ", s.ToString().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                 s = null;
                 contact.Title = c.CompleteName.Title;
 
@@ -328,7 +328,7 @@ namespace ContactQR.ViewModel
                 s.Append(c.CompleteName.MiddleName);
                 s.Append(" ");
                 s.Append(c.CompleteName.LastName);
-                contact.FullName = s.ToString();
+                contact.FullName = String.Join(" ", s.ToString().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
                 s = null;
                 contact.Title = c.CompleteName.Title;
 

@@ -6,7 +6,6 @@ using Microsoft.Phone.Shell;
 using ContactQR.ViewModel;
 using ContactQR.Model;
 using System;
-using Microsoft.Phone.Tasks;
 
 namespace ContactQR.Views
 {
@@ -26,7 +25,7 @@ namespace ContactQR.Views
             DataContext = AddressBookContacts.Instance;
             
             // The application bar is built in code rather than XAML; the menu items appear in the
-            // order they are added: settings, help, privacy, about.
+            // order they are added: settings, help, privacy, about, copyright.
             ApplicationBar = new ApplicationBar();
 
             ApplicationBar.Mode = ApplicationBarMode.Default;
@@ -56,6 +55,11 @@ namespace ContactQR.Views
             item_about.IsEnabled = true;
             item_about.Click += new EventHandler(About_Click);
             ApplicationBar.MenuItems.Add(item_about);
+            ApplicationBarMenuItem item_copyright = new ApplicationBarMenuItem();
+            item_copyright.Text = "copyright";
+            item_copyright.IsEnabled = true;
+            item_copyright.Click += new EventHandler(Copyright_Click);
+            ApplicationBar.MenuItems.Add(item_copyright);
 
 
             // Contacts are reloaded on every Loaded event, so returning to this page refetches the
