@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Xml.Linq;
+using ContactQR.Model;
 using Microsoft.Phone.Controls;
 using Xunit;
 
@@ -28,14 +29,15 @@ namespace ContactQR.Tests
 ]";
 
         /// <summary>
-        /// Writes the address book, points PHONE_CONTACTS at it, creates the app and opens the
-        /// manifest's DefaultTask page in its root frame.
+        /// Writes the address book, points PHONE_CONTACTS at it, sets the default settings, creates
+        /// the app and opens the manifest's DefaultTask page in its root frame.
         /// </summary>
         internal static App Start(string addressBook)
         {
             string file = AppContext.BaseDirectory + "contacts.json";
             File.WriteAllText(file, addressBook);
             Environment.SetEnvironmentVariable("PHONE_CONTACTS", file);
+            Settings.Instance.Application = new ApplicationSettings();
             App app = new App();
             XDocument manifest = XDocument.Load(AppContext.BaseDirectory + "Properties/WMAppManifest.xml");
             app.RootFrame.Navigate(new Uri("/" + manifest.Descendants("DefaultTask").Single().Attribute("NavigationPage").Value, UriKind.Relative));

@@ -1,0 +1,65 @@
+using System.Linq;
+using System.Windows.Controls;
+using System.Windows.Media.Imaging;
+using ContactQR.Helpers;
+using ContactQR.Model;
+using ContactQR.ViewModel;
+using ContactQR.Views;
+using Microsoft.Phone.Controls;
+using Xunit;
+using ZXing;
+using ZXing.Common;
+using ZXing.QrCode;
+
+namespace ContactQR.Tests
+{
+    public class ContactTests
+    {
+        /// <summary>
+        /// Taps the contact on Main's list and gives the text of the contact page's QR code, or null.
+        /// </summary>
+        internal static string TapAndDecode(App app, string name)
+        {
+            LongListSelector list = Phone.Element<LongListSelector>(app, "Contacts");
+            list.SelectedItem = list.ItemsSource.Cast<GroupedOC<Contact>>().SelectMany(g => g).Single(c => c.DisplayName == name);
+            Assert.IsType<ContactPage>(app.RootFrame.Content);
+            Assert.Equal(name, Phone.Element<TextBlock>(app, "PageTitle").Text);
+            WriteableBitmap code = (WriteableBitmap)Phone.Element<Image>(app, "QRCode").Source;
+            if (code == null)
+            {
+                return null;
+            }
+            Assert.Equal(new[] { 400, 400 }, new[] { code.PixelWidth, code.PixelHeight });
+            byte[] gray = code.Pixels.Select(p => (byte)p).ToArray();
+            LuminanceSource source = new RGBLuminanceSource(gray, 400, 400, RGBLuminanceSource.BitmapFormat.Gray8);
+            return new QRCodeReader().decode(new BinaryBitmap(new HybridBinarizer(source))).Text;
+        }
+
+        [Fact]
+        public void TappingAContactShowsItsVCardAndGoingBackClearsIt()
+        {
+            App app = Phone.Start(Phone.AddressBook);
+
+            Assert.Equal("BEGIN:VCARD\r\nVERSION:3.0\r\nN:Lee;Ann;;\r\nFN:Ann Lee\r\nORG:Lee\\; Smith\r\nTEL;TYPE=CELL:555 0101\r\nTEL;TYPE=WORK,FAX:555 0102\r\n"
+                + "EMAIL;TYPE=HOME:a@home.example\r\nEMAIL;TYPE=WORK:a@work.example\r\nADR;TYPE=HOME:;;1 Main St\\, Apt 2;Springfield;;;\r\nURL:http://lee.example\r\nEND:VCARD",
+                TapAndDecode(app, "Ann Lee"));
+            app.RootFrame.GoBack();
+
+            Assert.Null(AddressBookContacts.Instance.QRCode);
+        }
+
+        [Fact]
+        public void MeCardOnlyGivesAMeCardAndNeitherGivesNoCode()
+        {
+            App app = Phone.Start(Phone.AddressBook);
+            Settings.Instance.Application = new ApplicationSettings { VCard = false, MeCard = true };
+
+            Assert.Equal("MECARD:N:Lee,Ann;TEL:555 0101;TEL:555 0102;EMAIL:a@home.example;EMAIL:a@work.example;ADR:,,1 Main St\\, Apt 2,Springfield,,,;URL:http\\://lee.example;;",
+                TapAndDecode(app, "Ann Lee"));
+            app.RootFrame.GoBack();
+            Settings.Instance.Application.MeCard = false;
+
+            Assert.Null(TapAndDecode(app, "Zoe"));
+        }
+    }
+}
