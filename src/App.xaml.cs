@@ -5,9 +5,7 @@ namespace ContactQR
 {
     public partial class App : Application
     {
-        /// <summary>
-        /// The frame that hosts the app's pages; the phone opens the manifest's first page in it.
-        /// </summary>
+        /// <summary>The phone opens the manifest's first page in this frame.</summary>
         public PhoneApplicationFrame RootFrame { get; private set; }
 
         public App()

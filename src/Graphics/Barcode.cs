@@ -8,12 +8,7 @@ namespace ContactQR.Graphics
 {
     public static class Barcode
     {
-        private const int Black = unchecked((int)0xFF000000);
-        private const int White = unchecked((int)0xFFFFFFFF);
-
-        /// <summary>
-        /// Encodes the text, as UTF-8, in a QR code of the given size: black modules on white.
-        /// </summary>
+        /// <summary>Encodes the text, as UTF-8, in a QR code of the given size: black modules on white.</summary>
         public static void CreateQRCode(out WriteableBitmap bitmap, string text, int width, int height)
         {
             Dictionary<EncodeHintType, object> hints = new Dictionary<EncodeHintType, object>();
@@ -24,7 +19,7 @@ namespace ContactQR.Graphics
             {
                 for (int x = 0; x < width; x++)
                 {
-                    bitmap.Pixels[y * width + x] = matrix[x, y] ? Black : White;
+                    bitmap.Pixels[y * width + x] = matrix[x, y] ? unchecked((int)0xFF000000) : unchecked((int)0xFFFFFFFF);
                 }
             }
         }

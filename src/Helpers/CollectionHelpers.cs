@@ -4,9 +4,7 @@ using System.Linq;
 
 namespace ContactQR.Helpers
 {
-    /// <summary>
-    /// One group of a grouped list; the list shows it by its title.
-    /// </summary>
+    /// <summary>One group of a grouped list; the list shows it by its title.</summary>
     public class GroupedOC<T> : ObservableCollection<T>
     {
         public GroupedOC(string title)
@@ -26,10 +24,8 @@ namespace ContactQR.Helpers
     {
         private const string GroupKeys = "#abcdefghijklmnopqrstuvwxyz";
 
-        /// <summary>
-        /// Groups the items under a to z by the first letter of their text, ignoring case, and
-        /// the rest under "#"; each group is sorted, and empty groups are left out.
-        /// </summary>
+        /// <summary>Groups the items under a to z by the first letter of their text, ignoring case,
+        /// and the rest under "#"; each group is sorted, and empty groups are left out.</summary>
         public static ObservableCollection<GroupedOC<T>> CreateGroupedOC<T>(ObservableCollection<T> items)
         {
             ObservableCollection<GroupedOC<T>> groups = new ObservableCollection<GroupedOC<T>>();

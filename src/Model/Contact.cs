@@ -5,9 +5,7 @@ using System.Windows.Media.Imaging;
 
 namespace ContactQR.Model
 {
-    /// <summary>
-    /// A contact as the app lists it and encodes it in a QR code.
-    /// </summary>
+    /// <summary>A contact as the app lists it and encodes it in a QR code.</summary>
     public class Contact
     {
         public WriteableBitmap Photo { get; set; }
@@ -33,80 +31,57 @@ namespace ContactQR.Model
         public string TelephoneWorkFax { get; set; } = String.Empty;
         public string Website { get; set; } = String.Empty;
 
-        /// <summary>
-        /// Each field but the name: its vCard name, its MeCard name (null where MeCard has none)
-        /// and its parts.
-        /// </summary>
-        private (string VCard, string MeCard, string[] Parts)[] Fields
+        // Each field but the name: its vCard name, its MeCard name (null where it has none), its parts.
+        private (string VCard, string MeCard, string[] Parts)[] Fields => new (string, string, string[])[]
         {
-            get
-            {
-                return new (string, string, string[])[]
-                {
-                    ("FN", null, new[] { FullName }),
-                    ("ORG", null, new[] { Org }),
-                    ("TEL;TYPE=CELL", "TEL", new[] { TelephoneMobile }),
-                    ("TEL;TYPE=HOME", "TEL", new[] { TelephoneHome }),
-                    ("TEL;TYPE=WORK", "TEL", new[] { TelephoneWork }),
-                    ("TEL;TYPE=WORK,X-COMPANY", "TEL", new[] { TelephoneCompany }),
-                    ("TEL;TYPE=PAGER", "TEL", new[] { TelephonePager }),
-                    ("TEL;TYPE=HOME,FAX", "TEL", new[] { TelephoneHomeFax }),
-                    ("TEL;TYPE=WORK,FAX", "TEL", new[] { TelephoneWorkFax }),
-                    ("EMAIL;TYPE=HOME", "EMAIL", new[] { EmailPersonal }),
-                    ("EMAIL;TYPE=WORK", "EMAIL", new[] { EmailWork }),
-                    ("EMAIL;TYPE=INTERNET", "EMAIL", new[] { EmailOther }),
-                    ("ADR;TYPE=HOME", "ADR", Parts(HomeAddress)),
-                    ("ADR;TYPE=WORK", "ADR", Parts(WorkAddress)),
-                    ("ADR;TYPE=POSTAL", "ADR", Parts(OtherAddress)),
-                    ("URL", "URL", new[] { Website })
-                };
-            }
-        }
+            ("FN", null, new[] { FullName }),
+            ("ORG", null, new[] { Org }),
+            ("TEL;TYPE=CELL", "TEL", new[] { TelephoneMobile }),
+            ("TEL;TYPE=HOME", "TEL", new[] { TelephoneHome }),
+            ("TEL;TYPE=WORK", "TEL", new[] { TelephoneWork }),
+            ("TEL;TYPE=WORK,X-COMPANY", "TEL", new[] { TelephoneCompany }),
+            ("TEL;TYPE=PAGER", "TEL", new[] { TelephonePager }),
+            ("TEL;TYPE=HOME,FAX", "TEL", new[] { TelephoneHomeFax }),
+            ("TEL;TYPE=WORK,FAX", "TEL", new[] { TelephoneWorkFax }),
+            ("EMAIL;TYPE=HOME", "EMAIL", new[] { EmailPersonal }),
+            ("EMAIL;TYPE=WORK", "EMAIL", new[] { EmailWork }),
+            ("EMAIL;TYPE=INTERNET", "EMAIL", new[] { EmailOther }),
+            ("ADR;TYPE=HOME", "ADR", Parts(HomeAddress)),
+            ("ADR;TYPE=WORK", "ADR", Parts(WorkAddress)),
+            ("ADR;TYPE=POSTAL", "ADR", Parts(OtherAddress)),
+            ("URL", "URL", new[] { Website })
+        };
 
         public override string ToString()
         {
             return DisplayName;
         }
 
-        /// <summary>
-        /// The contact as a vCard 3.0: N is last;first;;title, and empty fields are left out.
-        /// </summary>
+        /// <summary>vCard 3.0, N being last;first;;title; empty fields are left out.</summary>
         public string ToVCard()
         {
             const string special = "\\,;\n";
             string name = String.Join(";", new[] { LastName, FirstName, null, Title }.Select(p => Escape(p, special)));
-            string fields = String.Concat(Fields.Where(f => HasValue(f.Parts)).Select(f => f.VCard + ":" + String.Join(";", f.Parts.Select(p => Escape(p, special))) + "\r\n"));
+            string fields = String.Concat(Fields.Where(f => f.Parts.Any(p => !String.IsNullOrEmpty(p))).Select(f => f.VCard + ":" + String.Join(";", f.Parts.Select(p => Escape(p, special))) + "\r\n"));
             return "BEGIN:VCARD\r\nVERSION:3.0\r\nN:" + name + "\r\n" + fields + "END:VCARD";
         }
 
-        /// <summary>
-        /// The contact as a MeCard: N is last,first, and empty fields are left out.
-        /// </summary>
+        /// <summary>MeCard, N being last,first; empty fields are left out.</summary>
         public string ToMeCard()
         {
             const string special = "\\,;:";
             string name = String.Join(",", new[] { LastName, FirstName }.Where(p => !String.IsNullOrEmpty(p)).Select(p => Escape(p, special)));
-            string fields = String.Concat(Fields.Where(f => f.MeCard != null && HasValue(f.Parts)).Select(f => f.MeCard + ":" + String.Join(",", f.Parts.Select(p => Escape(p, special))) + ";"));
+            string fields = String.Concat(Fields.Where(f => f.MeCard != null && f.Parts.Any(p => !String.IsNullOrEmpty(p))).Select(f => f.MeCard + ":" + String.Join(",", f.Parts.Select(p => Escape(p, special))) + ";"));
             return "MECARD:N:" + name + ";" + fields + ";";
         }
 
-        /// <summary>
-        /// Post office box and extended address (both empty), street, city, region, postal code
-        /// and country; none without an address.
-        /// </summary>
+        // Post office box and extended address (both empty), street, city, region, postal code, country.
         private static string[] Parts(CivicAddress a)
         {
             return a == null ? new string[0] : new[] { null, null, a.AddressLine1, a.City, a.StateProvince, a.PostalCode, a.CountryRegion };
         }
 
-        private static bool HasValue(string[] parts)
-        {
-            return parts.Any(p => !String.IsNullOrEmpty(p));
-        }
-
-        /// <summary>
-        /// Puts a backslash before each special character; a special newline becomes "\n".
-        /// </summary>
+        // A backslash before each special character; a special newline becomes "\n".
         private static string Escape(string value, string special)
         {
             return String.Concat((value ?? String.Empty).Select(c => special.IndexOf(c) < 0 ? c.ToString() : "\\" + (c == '\n' ? 'n' : c)));

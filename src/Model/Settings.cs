@@ -5,9 +5,7 @@ using System.Runtime.Serialization.Json;
 
 namespace ContactQR.Model
 {
-    /// <summary>
-    /// The app's settings, kept as JSON in the app's isolated storage.
-    /// </summary>
+    /// <summary>The app's settings, kept as JSON in the app's isolated storage.</summary>
     [DataContract]
     public class Settings
     {
@@ -22,37 +20,27 @@ namespace ContactQR.Model
             get { return instance ?? (instance = Load()); }
         }
 
-        /// <summary>
-        /// Reads the saved settings, or gives the defaults when none are saved.
-        /// </summary>
+        /// <summary>The saved settings, or the defaults when none are saved.</summary>
         public static Settings Load()
         {
-            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            if (!store.FileExists(FileName))
             {
-                if (!store.FileExists(FileName))
-                {
-                    return new Settings();
-                }
-                using (Stream stream = store.OpenFile(FileName, FileMode.Open))
-                {
-                    return (Settings)new DataContractJsonSerializer(typeof(Settings)).ReadObject(stream);
-                }
+                return new Settings();
             }
+            using Stream stream = store.OpenFile(FileName, FileMode.Open);
+            return (Settings)new DataContractJsonSerializer(typeof(Settings)).ReadObject(stream);
         }
 
         public void Save()
         {
-            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            using (Stream stream = store.CreateFile(FileName))
-            {
-                new DataContractJsonSerializer(typeof(Settings)).WriteObject(stream, this);
-            }
+            using IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication();
+            using Stream stream = store.CreateFile(FileName);
+            new DataContractJsonSerializer(typeof(Settings)).WriteObject(stream, this);
         }
     }
 
-    /// <summary>
-    /// The QR code is a vCard when VCard is on, else a MeCard when MeCard is on, else none.
-    /// </summary>
+    /// <summary>The QR code is a vCard when VCard is on, else a MeCard when MeCard is on, else none.</summary>
     [DataContract]
     public class ApplicationSettings
     {

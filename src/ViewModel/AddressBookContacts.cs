@@ -189,7 +189,7 @@ namespace ContactQR.ViewModel
                 s.Append(c.CompleteName.MiddleName);
                 s.Append(" ");
                 s.Append(c.CompleteName.LastName);
-                contact.FullName = String.Join(" ", s.ToString().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                contact.FullName = String.Join(" ", s.ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries));
                 s = null;
                 contact.Title = c.CompleteName.Title;
 
@@ -328,7 +328,7 @@ namespace ContactQR.ViewModel
                 s.Append(c.CompleteName.MiddleName);
                 s.Append(" ");
                 s.Append(c.CompleteName.LastName);
-                contact.FullName = String.Join(" ", s.ToString().Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries));
+                contact.FullName = String.Join(" ", s.ToString().Split(' ', StringSplitOptions.RemoveEmptyEntries));
                 s = null;
                 contact.Title = c.CompleteName.Title;
 

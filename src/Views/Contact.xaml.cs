@@ -4,9 +4,7 @@ using ContactQR.ViewModel;
 
 namespace ContactQR.Views
 {
-    /// <summary>
-    /// Shows the selected contact's QR code; named apart from the model's Contact.
-    /// </summary>
+    /// <summary>Named apart from the model's Contact.</summary>
     public partial class ContactPage : PhoneApplicationPage
     {
         public ContactPage()
@@ -21,9 +19,7 @@ namespace ContactQR.Views
             AddressBookContacts.Instance.CreateQRCode(AddressBookContacts.Instance.SelectedContact);
         }
 
-        /// <summary>
-        /// CreateQRCode toggles, so calling it again clears the code for the next contact.
-        /// </summary>
+        /// <summary>CreateQRCode toggles, so this second call clears the code.</summary>
         protected override void OnNavigatedFrom(NavigationEventArgs e)
         {
             base.OnNavigatedFrom(e);

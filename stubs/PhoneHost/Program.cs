@@ -1,6 +1,5 @@
 // Stand-in for the phone, not the real device: it creates ContactQR.App, opens the manifest's
-// DefaultTask page in the app's root frame and prints what the page shows. The address book is the
-// JSON file that PHONE_CONTACTS names; contacts.json here is a sample.
+// DefaultTask page in its root frame and prints what the page shows (address book: PHONE_CONTACTS).
 using System;
 using System.Collections;
 using System.Linq;

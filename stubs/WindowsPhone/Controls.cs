@@ -1,6 +1,8 @@
 // Stand-in for the Windows Phone runtime, not the real SDK: the controls ContactQR's pages name,
-// keeping their state and events, with no layout or rendering.
+// keeping their state and events, and bitmaps that know their size and pixels; no rendering.
+using System.Buffers.Binary;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Media;
 
 namespace System.Windows.Controls
@@ -20,17 +22,11 @@ namespace System.Windows.Controls
         private string text = String.Empty;
         public event EventHandler<TextChangedEventArgs> TextChanged;
 
+        // Setting another text raises TextChanged, as typing does.
         public string Text
         {
-            get { return text; }
-            set
-            {
-                if (text != value)
-                {
-                    text = value;
-                    TextChanged?.Invoke(this, new TextChangedEventArgs());
-                }
-            }
+            get => text;
+            set { if (text != value) { text = value; TextChanged?.Invoke(this, new TextChangedEventArgs()); } }
         }
     }
 
@@ -48,15 +44,52 @@ namespace System.Windows.Controls
 
     public class ItemsControl : FrameworkElement
     {
-        public List<object> Items { get; } = new List<object>();
-        public ItemContainerGenerator ItemContainerGenerator { get; } = new ItemContainerGenerator();
+        public List<object> Items { get; } = new();
+        public ItemContainerGenerator ItemContainerGenerator { get; } = new();
     }
 
     public class ItemContainerGenerator
     {
-        /// <summary>
-        /// Nothing is rendered, so no item has a realized container.
-        /// </summary>
+        // Nothing is rendered, so no item has a realized container.
         public object ContainerFromIndex(int index) => null;
+    }
+}
+
+namespace System.Windows.Media
+{
+    public class ImageSource { }
+}
+
+namespace System.Windows.Media.Imaging
+{
+    public class BitmapSource : ImageSource
+    {
+        public int PixelWidth { get; protected set; }
+        public int PixelHeight { get; protected set; }
+    }
+
+    public class BitmapImage : BitmapSource
+    {
+        // Takes the size from the PNG's header: width and height, big-endian, at bytes 16 and 20.
+        public void SetSource(Stream streamSource)
+        {
+            byte[] header = new byte[24];
+            streamSource.ReadExactly(header);
+            PixelWidth = BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(16));
+            PixelHeight = BinaryPrimitives.ReadInt32BigEndian(header.AsSpan(20));
+        }
+    }
+
+    public class WriteableBitmap : BitmapSource
+    {
+        public WriteableBitmap(int pixelWidth, int pixelHeight)
+        {
+            PixelWidth = pixelWidth;
+            PixelHeight = pixelHeight;
+            Pixels = new int[pixelWidth * pixelHeight];
+        }
+
+        public WriteableBitmap(BitmapSource source) : this(source.PixelWidth, source.PixelHeight) { }
+        public int[] Pixels { get; }
     }
 }

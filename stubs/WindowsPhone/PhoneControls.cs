@@ -22,7 +22,7 @@ namespace Microsoft.Phone.Controls
 
     public class PhoneApplicationFrame : FrameworkElement
     {
-        private readonly Stack<PhoneApplicationPage> backStack = new Stack<PhoneApplicationPage>();
+        private readonly Stack<PhoneApplicationPage> backStack = new();
         public object Content { get; private set; }
 
         public bool Navigate(Uri source)
@@ -32,10 +32,7 @@ namespace Microsoft.Phone.Controls
             string type = (string)Xaml.Read(app, source.OriginalString).Attribute(Xaml.X + "Class");
             PhoneApplicationPage page = (PhoneApplicationPage)Activator.CreateInstance(app.GetType(type, true));
             page.NavigationService = new NavigationService(this);
-            if (Content != null)
-            {
-                backStack.Push((PhoneApplicationPage)Content);
-            }
+            if (Content != null) backStack.Push((PhoneApplicationPage)Content);
             Show(page);
             return true;
         }
@@ -51,10 +48,7 @@ namespace Microsoft.Phone.Controls
         }
     }
 
-    public class GroupViewOpenedEventArgs : RoutedEventArgs
-    {
-        public ItemsControl ItemsControl { get; internal set; }
-    }
+    public class GroupViewOpenedEventArgs : RoutedEventArgs { public ItemsControl ItemsControl { get; internal set; } }
 
     public class GroupViewClosingEventArgs : CancelEventArgs
     {
@@ -70,46 +64,22 @@ namespace Microsoft.Phone.Controls
         public event EventHandler<GroupViewOpenedEventArgs> GroupViewOpened;
         public event EventHandler<GroupViewClosingEventArgs> GroupViewClosing;
 
-        /// <summary>
-        /// The groups; another source clears the selection.
-        /// </summary>
+        // Another source clears the selection.
         public IEnumerable ItemsSource
         {
-            get { return itemsSource; }
-            set
-            {
-                if (itemsSource != value)
-                {
-                    itemsSource = value;
-                    SelectedItem = null;
-                }
-            }
+            get => itemsSource;
+            set { if (itemsSource != value) { itemsSource = value; SelectedItem = null; } }
         }
 
-        /// <summary>
-        /// Setting another item raises SelectionChanged, as a tap on it does.
-        /// </summary>
+        // Setting another item raises SelectionChanged, as a tap on it does.
         public object SelectedItem
         {
-            get { return selectedItem; }
-            set
-            {
-                if (selectedItem != value)
-                {
-                    selectedItem = value;
-                    SelectionChanged?.Invoke(this, new SelectionChangedEventArgs());
-                }
-            }
+            get => selectedItem;
+            set { if (selectedItem != value) { selectedItem = value; SelectionChanged?.Invoke(this, new SelectionChangedEventArgs()); } }
         }
 
-        /// <summary>
-        /// The open group view, or null while it is closed.
-        /// </summary>
+        // The open group view (null while closed) and the group last scrolled to.
         public ItemsControl GroupView { get; private set; }
-
-        /// <summary>
-        /// The group that ScrollToGroup last brought into view.
-        /// </summary>
         public object ScrolledToGroup { get; private set; }
 
         public void DisplayGroupView()
@@ -122,31 +92,23 @@ namespace Microsoft.Phone.Controls
         public void CloseGroupView() => GroupView = null;
         public void ScrollToGroup(object group) => ScrolledToGroup = group;
 
-        /// <summary>
-        /// Stands for the user's tap on a group in the open group view, which has no public member
-        /// in the real control: raises GroupViewClosing and closes unless that is cancelled.
-        /// </summary>
+        // Stands for the user's tap on a group in the open group view (no public member in the
+        // real control): raises GroupViewClosing and closes unless that is cancelled.
         public void TapGroup(object group)
         {
             GroupViewClosingEventArgs e = new GroupViewClosingEventArgs { ItemsControl = GroupView, SelectedGroup = group };
             GroupViewClosing?.Invoke(this, e);
-            if (!e.Cancel)
-            {
-                CloseGroupView();
-            }
+            if (!e.Cancel) CloseGroupView();
         }
     }
 
     public interface ITransition
     {
         event EventHandler Completed;
-
         void Begin();
     }
 
-    /// <summary>
-    /// Nothing is rendered, so a transition completes as it begins; a null element is allowed.
-    /// </summary>
+    // Nothing is rendered, so a transition completes as it begins; a null element is allowed.
     public class TransitionElement : ITransition
     {
         public event EventHandler Completed;
@@ -158,10 +120,7 @@ namespace Microsoft.Phone.Controls
 
     public enum TurnstileTransitionMode { BackwardIn }
 
-    public class TurnstileTransition : TransitionElement
-    {
-        public TurnstileTransitionMode Mode { get; set; }
-    }
+    public class TurnstileTransition : TransitionElement { public TurnstileTransitionMode Mode { get; set; } }
 }
 
 namespace Microsoft.Phone.Shell
@@ -172,8 +131,8 @@ namespace Microsoft.Phone.Shell
     {
         public ApplicationBarMode Mode { get; set; }
         public double Opacity { get; set; }
-        public List<ApplicationBarMenuItem> Buttons { get; } = new List<ApplicationBarMenuItem>();
-        public List<ApplicationBarMenuItem> MenuItems { get; } = new List<ApplicationBarMenuItem>();
+        public List<ApplicationBarMenuItem> Buttons { get; } = new();
+        public List<ApplicationBarMenuItem> MenuItems { get; } = new();
     }
 
     public class ApplicationBarMenuItem
@@ -182,20 +141,9 @@ namespace Microsoft.Phone.Shell
         public string Text { get; set; }
         public bool IsEnabled { get; set; } = true;
 
-        /// <summary>
-        /// Stands for the user's tap, which has no public member in the real item.
-        /// </summary>
-        public void Tap()
-        {
-            if (IsEnabled)
-            {
-                Click?.Invoke(this, EventArgs.Empty);
-            }
-        }
+        // Stands for the user's tap, which has no public member in the real item.
+        public void Tap() { if (IsEnabled) Click?.Invoke(this, EventArgs.Empty); }
     }
 
-    public class ApplicationBarIconButton : ApplicationBarMenuItem
-    {
-        public Uri IconUri { get; set; }
-    }
+    public class ApplicationBarIconButton : ApplicationBarMenuItem { public Uri IconUri { get; set; } }
 }

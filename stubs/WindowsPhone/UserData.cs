@@ -38,15 +38,9 @@ namespace Microsoft.Phone.UserData
         public string LastName { get; set; }
     }
 
-    public class Account
-    {
-        public string Name { get; set; }
-    }
+    public class Account { public string Name { get; set; } }
 
-    public class ContactCompanyInformation
-    {
-        public string CompanyName { get; set; }
-    }
+    public class ContactCompanyInformation { public string CompanyName { get; set; } }
 
     public class ContactAddress
     {
@@ -70,17 +64,15 @@ namespace Microsoft.Phone.UserData
     {
         internal string Folder;
         public string DisplayName { get; set; }
-        public CompleteName CompleteName { get; set; } = new CompleteName();
-        public List<Account> Accounts { get; set; } = new List<Account>();
-        public List<ContactCompanyInformation> Companies { get; set; } = new List<ContactCompanyInformation>();
-        public List<ContactAddress> Addresses { get; set; } = new List<ContactAddress>();
-        public List<ContactEmailAddress> EmailAddresses { get; set; } = new List<ContactEmailAddress>();
-        public List<ContactPhoneNumber> PhoneNumbers { get; set; } = new List<ContactPhoneNumber>();
-        public List<string> Websites { get; set; } = new List<string>();
+        public CompleteName CompleteName { get; set; } = new();
+        public List<Account> Accounts { get; set; } = new();
+        public List<ContactCompanyInformation> Companies { get; set; } = new();
+        public List<ContactAddress> Addresses { get; set; } = new();
+        public List<ContactEmailAddress> EmailAddresses { get; set; } = new();
+        public List<ContactPhoneNumber> PhoneNumbers { get; set; } = new();
+        public List<string> Websites { get; set; } = new();
 
-        /// <summary>
-        /// The stand-in's own: the picture file, relative to the address book file, or null.
-        /// </summary>
+        // The stand-in's own: the picture file, relative to the address book file, or null.
         public string Picture { get; set; }
         public Stream GetPicture() => Picture == null ? null : File.OpenRead(Path.Combine(Folder, Picture));
     }
@@ -94,14 +86,12 @@ namespace Microsoft.Phone.UserData
     {
         public event EventHandler<ContactsSearchEventArgs> SearchCompleted;
 
-        /// <summary>
-        /// Raises SearchCompleted before it returns: FilterKind.None gives every contact,
-        /// DisplayName those whose display name has a word starting with the filter, ignoring case.
-        /// </summary>
+        // Raises SearchCompleted before it returns: FilterKind.None gives every contact,
+        // DisplayName those whose display name has a word starting with the filter, ignoring case.
         public void SearchAsync(string filter, FilterKind filterKind, object state)
         {
             string file = Path.GetFullPath(Environment.GetEnvironmentVariable("PHONE_CONTACTS"));
-            JsonSerializerOptions options = new JsonSerializerOptions { Converters = { new JsonStringEnumConverter() } };
+            JsonSerializerOptions options = new() { Converters = { new JsonStringEnumConverter() } };
             List<Contact> all = JsonSerializer.Deserialize<List<Contact>>(File.ReadAllText(file), options);
             all.ForEach(c => c.Folder = Path.GetDirectoryName(file));
             bool matches(Contact c) => c.DisplayName.Split(' ').Any(word => word.StartsWith(filter, StringComparison.OrdinalIgnoreCase));

@@ -18,21 +18,15 @@ namespace System.Windows
     public class FrameworkElement : UIElement
     {
         private object dataContext;
-        internal readonly Dictionary<string, object> Names = new Dictionary<string, object>();
-        internal readonly List<Action> Bindings = new List<Action>();
+        internal readonly Dictionary<string, object> Names = new();
+        internal readonly List<Action> Bindings = new();
         public event RoutedEventHandler Loaded;
 
+        // The {Binding}s' source; they are refreshed on Loaded and on its PropertyChanged.
         public object DataContext
         {
-            get { return dataContext; }
-            set
-            {
-                dataContext = value;
-                if (value is INotifyPropertyChanged source)
-                {
-                    source.PropertyChanged += delegate { UpdateBindings(); };
-                }
-            }
+            get => dataContext;
+            set { dataContext = value; if (value is INotifyPropertyChanged source) source.PropertyChanged += delegate { UpdateBindings(); }; }
         }
 
         public object FindName(string name) => Names.GetValueOrDefault(name);
@@ -51,12 +45,15 @@ namespace System.Windows
         public static Application Current { get; private set; }
         public UIElement RootVisual { get; set; }
 
+        // A content file below the app's folder, or null.
         public static StreamResourceInfo GetResourceStream(Uri uriResource)
         {
             string path = Path.Combine(AppContext.BaseDirectory, uriResource.OriginalString.TrimStart('/'));
             return File.Exists(path) ? new StreamResourceInfo(File.OpenRead(path)) : null;
         }
 
+        // Applies the root's attributes of "/Assembly;component/path" to the component and creates
+        // each x:Name'd element outside a template, by its namespace and name.
         public static void LoadComponent(object component, Uri resourceLocator)
         {
             string uri = resourceLocator.OriginalString;
@@ -76,6 +73,7 @@ namespace System.Windows
     {
         internal static readonly XNamespace X = "http://schemas.microsoft.com/winfx/2006/xaml";
 
+        // The XAML that the markup compile embedded in the app's assembly, by path ignoring case.
         internal static XElement Read(Assembly assembly, string path)
         {
             string name = assembly.GetManifestResourceNames().First(n => n.Equals(path.TrimStart('/'), StringComparison.OrdinalIgnoreCase));
@@ -83,10 +81,8 @@ namespace System.Windows
             return XDocument.Load(stream).Root;
         }
 
-        /// <summary>
-        /// Hooks events to the component's methods, binds {Binding Path} one way from the
-        /// component's DataContext, skips {StaticResource} and unknown properties, converts the rest.
-        /// </summary>
+        // Hooks events to the component's methods, binds {Binding Path} one way from the
+        // component's DataContext, skips {StaticResource} and unknown properties, converts the rest.
         internal static void Apply(object component, object element, XElement e)
         {
             foreach (XAttribute a in e.Attributes().Where(at => at.Name.NamespaceName == String.Empty))

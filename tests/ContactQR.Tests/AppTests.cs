@@ -13,11 +13,9 @@ using ZXing.QrCode;
 
 namespace ContactQR.Tests
 {
-    public class ContactTests
+    public class AppTests
     {
-        /// <summary>
-        /// Taps the contact on Main's list and gives the text of the contact page's QR code, or null.
-        /// </summary>
+        // Taps the contact on Main's list and gives the text of the contact page's QR code, or null.
         internal static string TapAndDecode(App app, string name)
         {
             LongListSelector list = Phone.Element<LongListSelector>(app, "Contacts");
@@ -36,9 +34,48 @@ namespace ContactQR.Tests
         }
 
         [Fact]
+        public void MainListsEveryContactGroupedByLetterWithPhotoOrThumbnail()
+        {
+            App app = Phone.Start();
+
+            Assert.IsType<Main>(app.RootFrame.Content);
+            LongListSelector list = Phone.Element<LongListSelector>(app, "Contacts");
+            Assert.Equal(new[] { "#: 42 Club", "a: Alice Adams, Ann Lee", "b: bob Brown", "z: Zoe" }, Phone.Groups(list));
+            Contact[] contacts = AddressBookContacts.Instance.Contacts.ToArray();
+            Assert.Equal(new[] { 40, 62 }, new[] { contacts[0].Photo.PixelWidth, contacts[4].Photo.PixelWidth });
+        }
+
+        [Fact]
+        public void ContactFieldsComeOverAsMapped()
+        {
+            Phone.Start();
+
+            Contact[] contacts = AddressBookContacts.Instance.Contacts.ToArray();
+            Contact ann = contacts[0];
+            Assert.Equal(new[] { "Outlook, Google", "Lee; Smith", "555 0101", "555 0102", "a@home.example", "a@work.example", "Springfield", "http://lee.example" },
+                new[] { ann.AccountName, ann.Org, ann.TelephoneMobile, ann.TelephoneWorkFax, ann.EmailPersonal, ann.EmailWork, ann.HomeAddress.City, ann.Website });
+            Assert.Equal(new[] { "Ann Lee", "Dr. Bob J. Brown", "" }, new[] { ann.FullName, contacts[1].FullName, contacts[4].AccountName });
+        }
+
+        [Fact]
+        public void PickingAGroupInTheGroupViewClosesItAndScrollsToTheGroup()
+        {
+            App app = Phone.Start();
+            LongListSelector list = Phone.Element<LongListSelector>(app, "Contacts");
+            object b = list.ItemsSource.Cast<object>().ElementAt(2);
+
+            list.DisplayGroupView();
+            Assert.Equal(4, list.GroupView.Items.Count);
+            list.TapGroup(b);
+
+            Assert.Null(list.GroupView);
+            Assert.Same(b, list.ScrolledToGroup);
+        }
+
+        [Fact]
         public void TappingAContactShowsItsVCardAndGoingBackClearsIt()
         {
-            App app = Phone.Start(Phone.AddressBook);
+            App app = Phone.Start();
 
             Assert.Equal("BEGIN:VCARD\r\nVERSION:3.0\r\nN:Lee;Ann;;\r\nFN:Ann Lee\r\nORG:Lee\\; Smith\r\nTEL;TYPE=CELL:555 0101\r\nTEL;TYPE=WORK,FAX:555 0102\r\n"
                 + "EMAIL;TYPE=HOME:a@home.example\r\nEMAIL;TYPE=WORK:a@work.example\r\nADR;TYPE=HOME:;;1 Main St\\, Apt 2;Springfield;;;\r\nURL:http://lee.example\r\nEND:VCARD",
@@ -51,7 +88,7 @@ namespace ContactQR.Tests
         [Fact]
         public void MeCardOnlyGivesAMeCardAndNeitherGivesNoCode()
         {
-            App app = Phone.Start(Phone.AddressBook);
+            App app = Phone.Start();
             Settings.Instance.Application = new ApplicationSettings { VCard = false, MeCard = true };
 
             Assert.Equal("MECARD:N:Lee,Ann;TEL:555 0101;TEL:555 0102;EMAIL:a@home.example;EMAIL:a@work.example;ADR:,,1 Main St\\, Apt 2,Springfield,,,;URL:http\\://lee.example;;",
