@@ -98,5 +98,23 @@ namespace ContactQR.Tests
 
             Assert.Null(TapAndDecode(app, "Zoe"));
         }
+
+        [Fact]
+        public void SearchListsTheContactsWithAWordStartingWithTheQueryAndOpensTheTappedOne()
+        {
+            App app = Phone.Start();
+            Phone.Tap(app, "search");
+            TextBox query = Phone.Element<TextBox>(app, "Query");
+            LongListSelector list = Phone.Element<LongListSelector>(app, "Contacts");
+
+            query.Text = "LE";
+            Assert.Equal(new[] { "a: Ann Lee" }, Phone.Groups(list));
+            query.Text = "";
+            Assert.Equal(5, AddressBookContacts.Instance.SearchContacts.Count);
+            list.SelectedItem = AddressBookContacts.Instance.SearchContacts[4];
+
+            Assert.IsType<ContactPage>(app.RootFrame.Content);
+            Assert.Equal("Zoe", AddressBookContacts.Instance.SelectedContact.DisplayName);
+        }
     }
 }
