@@ -116,5 +116,21 @@ namespace ContactQR.Tests
             Assert.IsType<ContactPage>(app.RootFrame.Content);
             Assert.Equal("Zoe", AddressBookContacts.Instance.SelectedContact.DisplayName);
         }
+
+        [Fact]
+        public void SettingsChosenOnTheSettingsPageSetTheCodeAndAreSaved()
+        {
+            App app = Phone.Start();
+            Phone.Tap(app, "settings");
+            CheckBox vCard = Phone.Element<CheckBox>(app, "VCard"), meCard = Phone.Element<CheckBox>(app, "MeCard");
+            Assert.Equal(new bool?[] { true, false }, new[] { vCard.IsChecked, meCard.IsChecked });
+
+            vCard.IsChecked = false;
+            meCard.IsChecked = true;
+            app.RootFrame.GoBack();
+
+            Assert.StartsWith("MECARD:N:Lee,Ann;", TapAndDecode(app, "Ann Lee"));
+            Assert.Equal(new[] { false, true }, new[] { Settings.Load().Application.VCard, Settings.Load().Application.MeCard });
+        }
     }
 }
