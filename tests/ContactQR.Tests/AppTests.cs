@@ -132,5 +132,18 @@ namespace ContactQR.Tests
             Assert.StartsWith("MECARD:N:Lee,Ann;", TapAndDecode(app, "Ann Lee"));
             Assert.Equal(new[] { false, true }, new[] { Settings.Load().Application.VCard, Settings.Load().Application.MeCard });
         }
+
+        [Fact]
+        public void MenuItemsOpenTheirTextPages()
+        {
+            App app = Phone.Start();
+            foreach (string page in new[] { "Help", "Privacy", "About", "Copyright" })
+            {
+                Phone.Tap(app, page.ToLower());
+                Assert.Equal(page + "Page", app.RootFrame.Content.GetType().Name);
+                Assert.NotEmpty(Phone.Element<TextBlock>(app, page + "Text").Text);
+                app.RootFrame.GoBack();
+            }
+        }
     }
 }

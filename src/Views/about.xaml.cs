@@ -1,0 +1,12 @@
+using Microsoft.Phone.Controls;
+
+namespace ContactQR.Views
+{
+    public partial class AboutPage : PhoneApplicationPage
+    {
+        public AboutPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

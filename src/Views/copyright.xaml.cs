@@ -1,0 +1,12 @@
+using Microsoft.Phone.Controls;
+
+namespace ContactQR.Views
+{
+    public partial class CopyrightPage : PhoneApplicationPage
+    {
+        public CopyrightPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

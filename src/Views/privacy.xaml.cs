@@ -1,0 +1,12 @@
+using Microsoft.Phone.Controls;
+
+namespace ContactQR.Views
+{
+    public partial class PrivacyPage : PhoneApplicationPage
+    {
+        public PrivacyPage()
+        {
+            InitializeComponent();
+        }
+    }
+}
