@@ -111,16 +111,17 @@ namespace ContactQR.Tests
             Assert.Equal(new[] { "a: Ann Lee" }, Phone.Groups(list));
             query.Text = "";
             Assert.Equal(5, AddressBookContacts.Instance.SearchContacts.Count);
-            list.SelectedItem = AddressBookContacts.Instance.SearchContacts[4];
+            list.SelectedItem = AddressBookContacts.Instance.SearchContacts[0];
 
             Assert.IsType<ContactPage>(app.RootFrame.Content);
-            Assert.Equal("Zoe", AddressBookContacts.Instance.SelectedContact.DisplayName);
+            Assert.Equal("Ann Lee", AddressBookContacts.Instance.SelectedContact.FullName);
         }
 
         [Fact]
         public void SettingsChosenOnTheSettingsPageSetTheCodeAndAreSaved()
         {
             App app = Phone.Start();
+            Settings.Instance.Save();
             Phone.Tap(app, "settings");
             CheckBox vCard = Phone.Element<CheckBox>(app, "VCard"), meCard = Phone.Element<CheckBox>(app, "MeCard");
             Assert.Equal(new bool?[] { true, false }, new[] { vCard.IsChecked, meCard.IsChecked });
