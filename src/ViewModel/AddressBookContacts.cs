@@ -423,15 +423,14 @@ namespace ContactQR.ViewModel
         }
 
         /// <summary>
-        /// Acts as a toggle: when a code already exists, this call clears it and returns without
-        /// raising QRCode.
+        /// Acts as a toggle: when a code already exists, this call clears it through QRCode.
         /// </summary>
         public void CreateQRCode(Contact contact)
         {
             string code="";
             if (qrCode != null)
             {
-                qrCode = null;
+                QRCode = null;
                 return;
             }
             // vCard takes precedence when both settings are on; with neither set no code is made.

@@ -19,18 +19,18 @@ namespace System.Windows
     {
         private object dataContext;
         internal readonly Dictionary<string, object> Names = new();
-        internal readonly List<Action> Bindings = new();
+        internal readonly List<Action<string>> Bindings = new();
         public event RoutedEventHandler Loaded;
 
-        // The {Binding}s' source; they are refreshed on Loaded and on its PropertyChanged.
+        // The {Binding}s' source; they are refreshed on Loaded and on its PropertyChanged of their property.
         public object DataContext
         {
             get => dataContext;
-            set { dataContext = value; if (value is INotifyPropertyChanged source) source.PropertyChanged += delegate { UpdateBindings(); }; }
+            set { dataContext = value; if (value is INotifyPropertyChanged source) source.PropertyChanged += (sender, e) => UpdateBindings(e.PropertyName); }
         }
 
         public object FindName(string name) => Names.GetValueOrDefault(name);
-        internal void UpdateBindings() => Bindings.ForEach(binding => binding());
+        internal void UpdateBindings(string name = null) => Bindings.ForEach(binding => binding(name));
 
         internal void RaiseLoaded()
         {
@@ -98,7 +98,7 @@ namespace System.Windows
                 {
                     FrameworkElement page = (FrameworkElement)component;
                     string[] path = a.Value.Substring(9).TrimEnd('}').Trim().Split('.');
-                    page.Bindings.Add(() => property.SetValue(element, path.Aggregate(page.DataContext, (value, step) => value?.GetType().GetProperty(step).GetValue(value))));
+                    page.Bindings.Add(name => { if (name == null || name == path[0]) property.SetValue(element, path.Aggregate(page.DataContext, (value, step) => value?.GetType().GetProperty(step).GetValue(value))); });
                 }
                 else if (property != null && !a.Value.StartsWith("{StaticResource"))
                 {

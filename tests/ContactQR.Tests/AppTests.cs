@@ -80,9 +80,11 @@ namespace ContactQR.Tests
             Assert.Equal("BEGIN:VCARD\r\nVERSION:3.0\r\nN:Lee;Ann;;\r\nFN:Ann Lee\r\nORG:Lee\\; Smith\r\nTEL;TYPE=CELL:555 0101\r\nTEL;TYPE=WORK,FAX:555 0102\r\n"
                 + "EMAIL;TYPE=HOME:a@home.example\r\nEMAIL;TYPE=WORK:a@work.example\r\nADR;TYPE=HOME:;;1 Main St\\, Apt 2;Springfield;;;\r\nURL:http://lee.example\r\nEND:VCARD",
                 TapAndDecode(app, "Ann Lee"));
+            Image code = Phone.Element<Image>(app, "QRCode");
             app.RootFrame.GoBack();
 
             Assert.Null(AddressBookContacts.Instance.QRCode);
+            Assert.Null(code.Source);
         }
 
         [Fact]
